@@ -126,8 +126,7 @@ namespace UI.GBATxt.Web
                         dr["txtFileID"] = (intCount + 1);
                         dr["txtFileName"] = Path.GetFileNameWithoutExtension(file.FullName);
                         dr["txtURL"] = Path.GetFileName(file.FullName);
-                        // Shown as the update date, but the value comes from the last access time.
-                        dr["txtUpdateDate"] = file.LastAccessTime.ToString("yyyy/MM/dd HH:mm:ss");
+                        dr["txtUpdateDate"] = file.LastWriteTime.ToString("yyyy/MM/dd HH:mm:ss");
                         // Drops the first two characters of the name to form the sort key, so
                         // sorting on txtNewDate orders by the rest of the name as text, not by
                         // file time. A name shorter than two characters makes Remove throw and
