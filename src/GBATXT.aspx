@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="GBATXT.aspx.cs" Inherits="UI.GBATxt.Web.GBAText" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="GBATXT.aspx.cs" Inherits="UI.GBATxt.Web.GBAText" ContentType="text/html; charset=utf-8" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

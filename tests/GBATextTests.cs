@@ -54,7 +54,10 @@ public class GBATextTests : IDisposable
     [InlineData("")]
     public async Task RefusesUnknownOrEmptyMenuID(string menuID)
     {
-        var page = await http.GetStringAsync(Site + "GBATXT.aspx?MenuID=" + menuID);
+        var response = await http.GetAsync(Site + "GBATXT.aspx?MenuID=" + menuID);
+        // The bare alert has no meta tag: the browser learns the encoding from the header alone.
+        Assert.Equal("utf-8", response.Content.Headers.ContentType?.CharSet);
+        var page = await response.Content.ReadAsStringAsync();
         Assert.Contains("alert('您沒有權限進入此單元。')", page);
         Assert.DoesNotContain("<form", page);
     }
