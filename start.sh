@@ -4,8 +4,8 @@
 # `bash start.sh` serves until Ctrl-C; `bash start.sh test` runs the tests, then stops what it started.
 set -eu
 cd "$(dirname "$0")"
-dpkg -s mono-fastcgi-server4 nginx-light mariadb-server >/dev/null 2>&1 ||
-  { apt-get update; DEBIAN_FRONTEND=noninteractive apt-get install -y mono-fastcgi-server4 nginx-light mariadb-server; }
+packages="mono-fastcgi-server4 nginx-light mariadb-server"
+dpkg -s $packages >/dev/null 2>&1 || { apt-get update; DEBIAN_FRONTEND=noninteractive apt-get install -y $packages; }
 dotnet build src -c Release
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null; wait' EXIT
