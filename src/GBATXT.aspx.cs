@@ -42,10 +42,10 @@ namespace UI.GBATxt.Web
             // lookup.
             if (strDefMenuID != "")
             {
-                System.Collections.SortedList ddlSrtList = DB.SystemData.DAT.SysDataDT.GetMenuModeDT(strDefMenuID, null);
+                System.Collections.SortedList srtMenuList = DB.SystemData.DAT.SysDataDT.GetMenuModeDT(strDefMenuID, null);
                 // Concat turns a missing or null PK_MnuNo into an empty string, so both count as
                 // no permission.
-                if (string.Concat(ddlSrtList["PK_MnuNo"]) == "")
+                if (string.Concat(srtMenuList["PK_MnuNo"]) == "")
                 {
                     ToolsFun.WebMsgFun.Show("您沒有權限進入此單元。");
                     Response.End();
@@ -56,19 +56,19 @@ namespace UI.GBATxt.Web
                     //權限集合 & 參數字串分割
                     string[] strListFuncs = null;
                     string strFuncListAndPara;
-                    char[] char2ListSplit = { '&' };    //集合分割符
-                    char[] char3ParaSplit = { '=' };    //參數分割符
-                    strFuncListAndPara = ddlSrtList["mnuMode"].ToString();
-                    strListFuncs = strFuncListAndPara.Split(char2ListSplit);
+                    char[] charListSplit = { '&' };    //集合分割符
+                    char[] charParaSplit = { '=' };    //參數分割符
+                    strFuncListAndPara = srtMenuList["mnuMode"].ToString();
+                    strListFuncs = strFuncListAndPara.Split(charListSplit);
                     foreach (string srt in strListFuncs)
                     {
                         // Permission string has the form key=value pairs joined by '&'; only
                         // FileNameInitLen is read, and the key match ignores case.
-                        if (srt.Split(char3ParaSplit)[0].ToString().ToLower() == "FileNameInitLen".ToLower())
+                        if (srt.Split(charParaSplit)[0].ToString().ToLower() == "FileNameInitLen".ToLower())
                         {
                             // A malformed value leaves the prefix length at 0; an entry without
                             // '=' makes index 1 throw.
-                            int.TryParse(srt.Split(char3ParaSplit)[1].ToString(), out intDefFileNameInital);
+                            int.TryParse(srt.Split(charParaSplit)[1].ToString(), out intDefFileNameInital);
                         }
                     }
                 }
@@ -110,8 +110,8 @@ namespace UI.GBATxt.Web
                     // exception.
                     if (!Directory.Exists(strFilePlace))
                         Directory.CreateDirectory(strFilePlace);
-                    DirectoryInfo direction = new DirectoryInfo(strFilePlace);
-                    FileInfo[] files = direction.GetFiles();
+                    DirectoryInfo directory = new DirectoryInfo(strFilePlace);
+                    FileInfo[] files = directory.GetFiles();
                     DataTable dt = new DataTable();
                     dt.Columns.Add(new DataColumn() { ColumnName = "txtFileID", DataType = Type.GetType("System.Int32") });
                     dt.Columns.Add(new DataColumn() { ColumnName = "txtFileName", DataType = Type.GetType("System.String") });
