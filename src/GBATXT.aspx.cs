@@ -64,11 +64,11 @@ namespace UI.GBATxt.Web
                     {
                         // Permission string has the form key=value pairs joined by '&'; only
                         // FileNameInitLen is read, and the key match ignores case.
-                        if (srt.Split(charParaSplit)[0].ToString().ToLower() == "FileNameInitLen".ToLower())
+                        if (srt.Split(charParaSplit)[0].ToLower() == "FileNameInitLen".ToLower())
                         {
                             // A malformed value leaves the prefix length at 0; an entry without
                             // '=' makes index 1 throw.
-                            int.TryParse(srt.Split(charParaSplit)[1].ToString(), out intDefFileNameInital);
+                            int.TryParse(srt.Split(charParaSplit)[1], out intDefFileNameInital);
                         }
                     }
                 }
@@ -102,7 +102,7 @@ namespace UI.GBATxt.Web
                     
                     // A path starting with '~' is application-relative and must be mapped to a
                     // physical folder before use.
-                    if (!String.IsNullOrEmpty(strFilePlace) && strFilePlace.Substring(0, 1) == "~")
+                    if (strFilePlace.Substring(0, 1) == "~")
                     {
                         strFilePlace = Server.MapPath(strFilePlace);
                     }
@@ -136,7 +136,6 @@ namespace UI.GBATxt.Web
                         intCount++;
                     }
                     string strWhere = "";
-                    int.TryParse(intDefFileNameInital.ToString(), out intDefFileNameInital);
                     #region 預設條件
                     //線別
                     if (txtLotNumber.Text.Trim() != "")
@@ -181,8 +180,7 @@ namespace UI.GBATxt.Web
 
                     dt.DefaultView.RowFilter = strWhere;
                     
-                    DataTable dtnew = new DataTable();
-                    dtnew = dt.Clone();
+                    DataTable dtnew = dt.Clone();
                     for (int i = 0; i < foundRows.Length; i++)
                     {
                         dtnew.ImportRow(foundRows[i]);
